@@ -1,0 +1,61 @@
+/*
+ * Editor component that simplifies each path of the PolygonCollider2D with Douglas-Peucker
+ * whenever an inspector value changes. It always starts from the points captured on the first
+ * validation, so repeated tweaks don't compound.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Collider2DOptimization
+{
+    /// <summary>
+    /// Polygoncolliders usually end up with much too many points that are unnecessary.
+    /// This script reduces the amount of these unnecessary points.
+    /// </summary>
+    [RequireComponent(typeof(PolygonCollider2D))]
+    [AddComponentMenu("2D Collider Optimization/ Polygon Collider Optimizer")]
+    public class PolygonColliderOptimizer : MonoBehaviour
+    {
+        public double tolerance;
+
+        private PolygonCollider2D coll;
+        private List<List<Vector2>> originalPaths = new List<List<Vector2>>();
+
+        private void OnValidate()
+        {
+            // coll is null only on the first validation, so the original paths are cached just
+            // once.
+            if (coll == null)
+            {
+                coll = GetComponent<PolygonCollider2D>();
+
+                for (int i = 0; i < coll.pathCount; i++)
+                {
+                    List<Vector2> points = new List<Vector2>(coll.GetPath(i));
+                    originalPaths.Add(points);
+                }
+            }
+
+            // A tolerance of zero or below puts the cached original points back unchanged.
+            if (tolerance <= 0)
+            {
+                for (int i = 0; i < originalPaths.Count; i++)
+                {
+                    List<Vector2> pts = originalPaths[i];
+                    coll.SetPath(i, pts.ToArray());
+                }
+
+                return;
+            }
+
+            for (int i = 0; i < originalPaths.Count; i++)
+            {
+                List<Vector2> pts = originalPaths[i];
+                // The reduction returns a new list, so the cached originals stay intact for the
+                // next change.
+                pts = ShapeOptimizationHelper.DouglasPeuckerReduction(pts, tolerance);
+                coll.SetPath(i, pts.ToArray());
+            }
+        }
+    }
+}
