@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.StickmanReaper.Scripts.Enums;
 using UnityEngine.UI;
 
 

@@ -113,6 +113,7 @@ public class ManagerPanelMaps : MonoBehaviour
 
     public static void MoveScroll(float value)
     {
+        if (instance) instance.OnButtonNext(value);
     }
 
     IEnumerator SmoothLeaf(float targetValue)

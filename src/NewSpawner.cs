@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Assets.StickmanReaper.Scripts.Enums;
-using Assets.Config;
 using UnityEngine;
 
 public class NewSpawner : MonoBehaviour  //Спавнер врагов в батлграунд

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class ProgressBarWeapon : MonoBehaviour
 {
-    public Weapon weapon;
+    public Items.Weapon weapon;
 
     [SerializeField] private TextMeshProUGUI txtLevel;
     [SerializeField] private Image fillBar;

@@ -8,7 +8,7 @@ public class ShopManager : MonoBehaviour
 {
     [Header("Экипировка")]
     [SerializeField] private EquipmentPreset equipment;
-    [SerializeField] public Weapon defaultWeapon;
+    [SerializeField] public Items.Weapon defaultWeapon;
 
     [Header("Ссылки на префабы и объекты")]
     [SerializeField] private Transform gridItems;
@@ -65,7 +65,7 @@ public class ShopManager : MonoBehaviour
     }
 
 
-    public static void SetWeapon(Weapon weapon)
+    public static void SetWeapon(Items.Weapon weapon)
     {
         instance.equipment.weapon = weapon;
         SaveController.SaveEquipment(instance.equipment);
@@ -101,18 +101,18 @@ public class ShopManager : MonoBehaviour
 
 
             //Генерация панельки с покупкой бухла
-            if (items[i].GetType().Equals(typeof(Bottle)))
+            if (items[i].GetType().Equals(typeof(Items.Bottle)))
             {
                 var panelBv = Instantiate(panelBuyBottle, slotItemRH.transform);
-                panelBv.GetComponent<BottleBuyHandler>().bottle = (Bottle)items[i];
+                panelBv.GetComponent<BottleBuyHandler>().bottle = (Items.Bottle)items[i];
                 panelBv.GetComponent<BottleBuyHandler>().sirh = slotItemRH;
             }
 
             //Генерация панели с текущим состоянием оружия
-            else if (items[i].GetType().Equals(typeof(Weapon)))
+            else if (items[i].GetType().Equals(typeof(Items.Weapon)))
             {
                 var prBar = Instantiate(weaponProgress, slotItemRH.transform);
-                prBar.GetComponent<ProgressBarWeapon>().weapon = (Weapon)items[i];
+                prBar.GetComponent<ProgressBarWeapon>().weapon = (Items.Weapon)items[i];
                 prBar.gameObject.SetActive(false);
                 slotItemRH.weaponProgress = prBar.gameObject;
             }
@@ -182,7 +182,7 @@ public class ShopManager : MonoBehaviour
         if (item.unlocked)
         {
             instance.slots[item].button.gameObject.SetActive(false);
-            if (item.GetType().Equals(typeof(Weapon)))
+            if (item.GetType().Equals(typeof(Items.Weapon)))
             {
                 instance.slots[item].weaponProgress.SetActive(true);
             }
@@ -196,7 +196,7 @@ public class ShopManager : MonoBehaviour
             if (item.Key.unlocked)
             {
                 item.Value.button.gameObject.SetActive(false);
-                if (item.Key.GetType().Equals(typeof(Weapon)))
+                if (item.Key.GetType().Equals(typeof(Items.Weapon)))
                 {
                     instance.slots[item.Key].weaponProgress.SetActive(true);
                 }
@@ -258,6 +258,8 @@ public class ShopManager : MonoBehaviour
         for (int i = 0; i < slotsValues.Count; i++)
         {
             slots.Add(items[i], slotsValues[i]);
+            slotsValues[i].button.onClick.AddListener(items[i].Buy);
+            slotsValues[i].GetComponent<UnityEngine.UI.Button>().onClick.AddListener(items[i].Select);
         }
     }
 }

@@ -1,5 +1,3 @@
-using Assets.Config;
-using Assets.StickmanReaper.Scripts.Enums;
 using UnityEngine;
 
 public class Spells : Weapon

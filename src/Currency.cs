@@ -1,0 +1,5 @@
+public enum Currency
+{
+    Coins,
+    Fearters
+}

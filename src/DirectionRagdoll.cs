@@ -1,0 +1,6 @@
+public enum DirectionRagdoll
+{
+    Up,
+    Right,
+    Left
+}

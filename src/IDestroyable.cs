@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IDestroyable
+{
+    void Destroy(Vector3 direction);
+}

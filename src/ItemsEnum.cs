@@ -1,0 +1,6 @@
+public enum ItemsEnum
+{
+    weapon,
+    spell1,
+    spell2
+}

@@ -1,0 +1,7 @@
+public enum Property
+{
+    HitPoints,
+    HealthRegen,
+    Armor,
+    DamageFactor
+}

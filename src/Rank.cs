@@ -1,0 +1,5 @@
+public enum Rank
+{
+    Weak,
+    Strong
+}
