@@ -17,8 +17,9 @@ namespace Example
             Engine.Assets(() =>
             {
                 GameAssets.Create();
-                MenuScene.CreateAssets();
+                EnemyAssets.Create();
                 LevelScene.CreateAssets();
+                MenuScene.CreateAssets();
             });
             Engine.RegisterScene("Menu", MenuScene.Build);
             for (int i = 0; i < MapCount; i++)
