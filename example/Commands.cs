@@ -24,10 +24,12 @@ namespace Example
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
         // An object by its path from a scene root ("UI/HUD/Btn_Spell1") or by its name (first match,
-        // inactive objects included).
+        // inactive objects included; "Map(Clone)#3" is the third object of that name).
         public static GameObject Find(string name)
         {
             var all = Engine.SceneObjects.ToList();
+            var nth = Regex.Match(name, @"^(.*)#(\d+)$");
+            if (nth.Success) return all.Where(g => g.name == nth.Groups[1].Value).ElementAtOrDefault(int.Parse(nth.Groups[2].Value) - 1);
             int cut = name.IndexOf('/');
             if (cut > 0)
                 foreach (var root in all.Where(g => g.transform.parent == null && g.name == name.Substring(0, cut)))
@@ -49,6 +51,7 @@ namespace Example
             var t = Tokens(line);
             if (t.Count == 0 || t[0].StartsWith("#")) return;
             string rest = string.Join(" ", t.Skip(1));
+            string scene = SceneManager.GetActiveScene().name;
             try
             {
                 switch (t[0])
@@ -56,58 +59,75 @@ namespace Example
                     case "load":
                         if (int.TryParse(rest, out int index)) SceneManager.LoadScene(index);
                         else SceneManager.LoadScene(rest);
+                        // The load takes effect at the end of this frame; the next one runs the scene's Start.
+                        Engine.Frame();
                         Engine.Frame();
                         Output("scene: " + SceneManager.GetActiveScene().name);
-                        return;
+                        break;
                     case "run":
                         Engine.Run(float.Parse(rest, Inv));
-                        return;
+                        break;
                     case "click":
                         Act(rest, g => g.GetComponents<IPointerClickHandler>(), h => h.OnPointerClick(new PointerEventData()));
-                        return;
+                        break;
                     case "down":
                     case "drag":
                     case "up":
                         Pointer(t);
-                        return;
+                        break;
                     case "key":
-                        Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
-                        Engine.Frame();
-                        return;
+                        // "key DownArrow send Player Check": the key is still down while the next command runs.
+                        Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), t[1], true));
+                        if (t.Count > 2) Run(string.Join(" ", t.Skip(2).Select(x => x.Contains(' ') ? "\"" + x + "\"" : x)));
+                        else Engine.Frame();
+                        break;
                     case "send":
-                        Need(t[1]).SendMessage(t[2], t.Count > 3 ? t[3] : null);
+                        Send(Need(t[1]), t[2], t.Count > 3 ? t[3] : null);
                         Engine.Frame();
-                        return;
+                        break;
                     case "play":
                         Need(t[1]).GetComponent<Animator>().Play(t[2]);
                         Engine.Frame();
-                        return;
+                        break;
                     case "set":
                         Inspect(Need(t[1]), t[2], string.Join(" ", t.Skip(3)));
                         Engine.Frame();
-                        return;
+                        break;
                     case "show":
                         Show(Need(rest));
-                        return;
+                        break;
                     case "find":
-                        foreach (var g in Engine.SceneObjects.Where(g => g.name.Contains(rest)))
-                            Output(PathOf(g) + (g.activeInHierarchy ? string.Empty : " (inactive)"));
-                        return;
+                        foreach (var same in Engine.SceneObjects.Where(g => g.name.Contains(rest)).GroupBy(g => g.name))
+                            foreach (var (g, n) in same.Select((g, n) => (g, n)))
+                                Output(PathOf(g) + (same.Count() > 1 ? " (" + g.name + "#" + (n + 1) + ")" : string.Empty)
+                                    + (!g.activeSelf ? " (off)" : g.activeInHierarchy ? string.Empty : " (inactive)"));
+                        break;
                     case "prefs":
                         Output(File.Exists(PlayerPrefs.FilePath) ? File.ReadAllText(PlayerPrefs.FilePath).TrimEnd() : "(no saves)");
-                        return;
+                        break;
                     case "seed":
                         Random.InitState(int.Parse(rest));
-                        return;
+                        break;
                     default:
                         Output("unknown command: " + t[0]);
-                        return;
+                        break;
                 }
             }
             catch (Exception e)
             {
                 Output("error: " + e.Message);
             }
+            if (SceneManager.GetActiveScene().name != scene && t[0] != "load") Output("scene: " + SceneManager.GetActiveScene().name);
+        }
+
+        // An animation event or an Inspector-wired call: SendMessage; a method that answers (KeyCombo.Check)
+        // is called on its component and its answer printed.
+        static void Send(GameObject g, string method, string arg)
+        {
+            var answering = g.GetComponents<MonoBehaviour>().Select(c => (c, m: c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)))
+                .FirstOrDefault(x => x.m != null && x.m.ReturnType != typeof(void) && arg == null);
+            if (answering.m != null) Output(method + " returned " + Format(answering.m.Invoke(answering.c, null)));
+            else g.SendMessage(method, arg);
         }
 
         static GameObject Need(string name) => Find(name) ?? throw new ArgumentException("no object named " + name);
@@ -170,13 +190,16 @@ namespace Example
         static void Show(GameObject g)
         {
             Output(PathOf(g) + (g.activeInHierarchy ? " active" : " inactive") + (g.activeSelf ? string.Empty : " (self off)")
-                + " tag " + g.tag + " position " + g.transform.position);
+                + " tag " + g.tag + " position " + g.transform.position + " (time scale " + Format(Time.timeScale) + ")");
             foreach (var c in g.GetComponents<Component>())
                 switch (c)
                 {
                     case Text x: Output("  Text \"" + x.text + "\""); break;
-                    case TMP_Text x: Output("  TMP \"" + x.text + "\""); break;
-                    case Image x: Output("  Image sprite " + Format(x.sprite) + ", colour " + x.color + ", fill " + Format(x.fillAmount) + ", size " + x.rectTransform.sizeDelta + (x.enabled ? string.Empty : ", disabled")); break;
+                    case TMP_Text x: Output("  TMP \"" + x.text + "\"" + (x.geometry.Count > 0 && x.geometry[0] ? ", mesh " + Format(x.geometry[0].vertices.Take(4)) : string.Empty)); break;
+                    case Image x: Output("  Image sprite " + Format(x.sprite) + ", colour " + x.color + ", fill " + Format(x.fillAmount) + ", size " + x.rectTransform.sizeDelta
+                        + ", at " + x.rectTransform.anchoredPosition + (x.enabled ? string.Empty : ", disabled")); break;
+                    case ParticleSystem x: Output("  ParticleSystem colours " + x.main.startColor.colorMin + " to " + x.main.startColor.colorMax + (x.isPlaying ? ", playing" : string.Empty)); break;
+                    case PolygonCollider2D x: Output("  PolygonCollider2D points " + Format(Enumerable.Range(0, x.pathCount).Select(i => x.GetPath(i).Length))); break;
                     case Button x: Output("  Button " + (x.interactable ? "interactable" : "not interactable")); break;
                     case Slider x: Output("  Slider " + Format(x.value)); break;
                     case Scrollbar x: Output("  Scrollbar " + Format(x.value)); break;
@@ -185,7 +208,7 @@ namespace Example
                     case AudioSource x: Output("  AudioSource clip " + Format(x.clip) + ", volume " + Format(x.volume) + ", pitch " + Format(x.pitch)); break;
                     case CinemachineVirtualCameraBase x: Output("  Camera priority " + x.m_Priority + (x.IsLive ? " (live)" : string.Empty)); break;
                     case Animator x:
-                        Output("  Animator " + Format(x.runtimeAnimatorController) + ", state " + (x.CurrentState ?? "none")
+                        Output("  Animator " + Format(x.runtimeAnimatorController) + ", state " + (x.CurrentState ?? "none") + ", speed " + Format(x.speed)
                             + ", " + string.Join(", ", x.Parameters.Select(p => p.Key + "=" + Format(p.Value))));
                         break;
                 }

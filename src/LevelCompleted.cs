@@ -44,7 +44,7 @@ public class LevelCompleted : MonoBehaviour
             txtExperience.text = "Experience:" + (Map.expOnMap + bonus_exp);
 
         //Сохраняем информацию в систему прокачки
-        UpgradeSystem.AddExp(Map.expOnMap);
+        UpgradeSystem.AddExp(Map.expOnMap + bonus_exp);
 
         if (!Map.isFinished)
         {

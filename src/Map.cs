@@ -99,6 +99,7 @@ public class Map : MonoBehaviour
     {
         coinsOnMap = 0;
         expOnMap = 0;
+        fearterOnMap = 0;
     }
 
     void Defeat()

@@ -580,10 +580,13 @@ namespace UnityEngine
         {
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            if (type.IsClass && type != typeof(string) && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false))
+                return CreateScript(type);
             return null;
         }
 
-        // Null serializable lists and arrays become empty, as the engine's serializer leaves them.
+        // Null serializable lists, arrays and [Serializable] objects become empty ones, as the engine's
+        // serializer leaves them.
         internal static void FillSerializedDefaults(object target)
         {
             foreach (var f in SerializedFields(target.GetType()))

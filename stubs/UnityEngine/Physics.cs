@@ -143,8 +143,9 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = -1;
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
+        // A body that is not simulated takes its colliders out of physics.
         static List<Collider2D> Colliders()
-            => Engine.FindObjects(typeof(Collider2D)).Cast<Collider2D>().Where(c => c.enabled).ToList();
+            => Engine.FindObjects(typeof(Collider2D)).Cast<Collider2D>().Where(c => c.enabled && (c.attachedRigidbody?.simulated ?? true)).ToList();
 
         static bool Overlap(Collider2D a, Bounds ab, Collider2D b, Bounds bb)
         {
@@ -176,9 +177,7 @@ namespace UnityEngine
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
-                    var ra = bodies[i] && bodies[i].simulated ? bodies[i] : null;
-                    var rb = bodies[j] && bodies[j].simulated ? bodies[j] : null;
-                    if (!ra && !rb || (object)bodies[i] != null && ReferenceEquals(bodies[i], bodies[j])) continue;
+                    if (!bodies[i] && !bodies[j] || (object)bodies[i] != null && ReferenceEquals(bodies[i], bodies[j])) continue;
                     if (!Overlap(all[i], bounds[i], all[j], bounds[j])) continue;
                     now.Add((all[i], all[j]));
                     events.Add((all[i], all[j], touching.Contains((all[i], all[j]))));
