@@ -179,10 +179,10 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
+    // A value from 0 to 1 that tells its listeners when it changes: the Slider's and the Scrollbar's.
+    public class ValueSelectable : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
-        public SliderEvent onValueChanged = new SliderEvent();
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
         [SerializeField] float m_Value;
 
         public float value
@@ -198,22 +198,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Selectable
-    {
-        public class ScrollEvent : UnityEvent<float> { }
-        public ScrollEvent onValueChanged = new ScrollEvent();
-        [SerializeField] float m_Value;
-
-        public float value
-        {
-            get { return m_Value; }
-            set
-            {
-                value = Mathf.Clamp01(value);
-                if (m_Value == value) return;
-                m_Value = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-    }
+    public class Slider : ValueSelectable { }
+    public class Scrollbar : ValueSelectable { }
 }
