@@ -24,8 +24,7 @@ namespace Example
             // The soul flies from the body to the weapon along curves bent by these keys.
             Soul = Obj("Soul");
             Soul.AddComponent<SpriteRenderer>().sprite = Sprite("Soul");
-            Soul.Add<Spirit>(("ax", new AnimationCurve()), ("ay", new AnimationCurve()),
-                ("timeKeys", new[] { 0f, 0.5f, 1f }), ("valueKeys", new[] { 0f, 2f, 0f }),
+            Soul.Add<Spirit>(("timeKeys", new[] { 0f, 0.5f, 1f }), ("valueKeys", new[] { 0f, 2f, 0f }),
                 ("timeKeys2", new[] { 0f, 0.5f, 1f }), ("valueKeys2", new[] { 0f, -1.5f, 0f }));
             Engine.RegisterResource("Soul", Soul);
             StunnedLabel = Tmp("Stunned Label", null, "Stunned").gameObject;

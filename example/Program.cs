@@ -14,6 +14,8 @@ namespace Example
             string line;
             while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
                 Commands.Run(line);
+            // The end of input ends the game: the engine writes the PlayerPrefs as it quits.
+            PlayerPrefs.Save();
         }
     }
 }

@@ -65,8 +65,7 @@ namespace UnityEngine
         {
             scenes.Clear();
             resources.Clear();
-            foreach (var g in objects) g.destroyed = true;
-            objects.Clear();
+            foreach (var g in objects.ToList()) Forget(g);
             coroutines.Clear();
             invocations.Clear();
             timedDestroys.Clear();

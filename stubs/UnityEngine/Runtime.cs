@@ -78,8 +78,10 @@ namespace UnityEngine
 
     public static class Application
     {
+        // Quitting writes the PlayerPrefs, as the engine does.
         public static void Quit()
         {
+            PlayerPrefs.Save();
             Engine.Log("log", "Application.Quit");
             Engine.QuitRequested = true;
         }
