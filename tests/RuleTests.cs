@@ -1,7 +1,6 @@
 // The rules, branches and error paths the jobs rest on: timers, the collider reduction, armour and
 // damage, the event bus, the saves, weapon and player levels, rage, purchases and the equipment slots.
 using System.Collections.Generic;
-using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
