@@ -46,7 +46,7 @@ namespace UnityEngine
         static int pendingLoad = -1;
         static bool assetScope;
 
-        internal static int frame;
+        static int frame;
 
         public static void RegisterScene(string name, Action build) => scenes.Add((name, build));
         public static void RegisterResource(string path, Object asset) => resources[path] = asset;

@@ -133,7 +133,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public ContactPoint2D[] contacts { get; internal set; }
     }
@@ -225,7 +224,7 @@ namespace UnityEngine
             var point = Closest(other.bounds, self.bounds.center);
             Send(self, "OnCollisionEnter2D", new Collision2D
             {
-                collider = other, otherCollider = self, contacts = new[] { new ContactPoint2D { point = point } }
+                collider = other, contacts = new[] { new ContactPoint2D { point = point } }
             });
         }
     }

@@ -11,16 +11,13 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount => Engine.frame;
 
         internal static void Advance(float real)
         {
-            unscaledDeltaTime = real;
             realtimeSinceStartup += real;
             deltaTime = real * timeScale;
             time += deltaTime;
@@ -28,7 +25,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0;
+            deltaTime = time = realtimeSinceStartup = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
         }
@@ -36,9 +33,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Space, Return, Escape, LeftControl, Mouse0,
-        UpArrow, DownArrow, LeftArrow, RightArrow,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+        None, Space, Mouse0, UpArrow, DownArrow, LeftArrow, RightArrow, E, K, L, P, Q
     }
 
     // Keys pressed by the host program stay down for one frame.
@@ -47,7 +42,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly Dictionary<string, KeyCode> buttons = new Dictionary<string, KeyCode>
         {
-            { "Jump", KeyCode.Space }, { "Fire1", KeyCode.LeftControl }, { "Submit", KeyCode.Return }, { "Cancel", KeyCode.Escape }
+            { "Jump", KeyCode.Space }
         };
 
         internal static void Press(KeyCode key) => down.Add(key);
@@ -60,18 +55,14 @@ namespace UnityEngine
 
         public static float GetAxisRaw(string axis)
         {
-            if (axis == "Vertical") return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1 : 0) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1 : 0);
-            if (axis == "Horizontal") return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1 : 0);
-            return 0;
+            return axis == "Vertical" ? (GetKey(KeyCode.UpArrow) ? 1 : 0) - (GetKey(KeyCode.DownArrow) ? 1 : 0) : 0;
         }
     }
 
     public static class Debug
     {
         public static void Log(object message) => Engine.Log("log", message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Engine.Log("warning", message?.ToString() ?? "Null");
         public static void LogError(object message) => Engine.Log("error", message?.ToString() ?? "Null");
-        public static void LogException(Exception exception) => Engine.LogException(exception);
         public static void Break() => Engine.Log("log", "Debug.Break: the editor would pause here");
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
@@ -129,7 +120,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
         public static void SetInt(string key, int value) => Values[key] = value;
         public static void SetFloat(string key, float value) => Values[key] = value;
         public static void SetString(string key, string value) => Values[key] = value;

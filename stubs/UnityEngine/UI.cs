@@ -50,7 +50,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName, object argument = null)
             => persistent.Add(new PersistentCall { target = target, method = methodName, argument = argument });
 
-        public int GetPersistentEventCount() => persistent.Count;
 
         protected void InvokePersistent(object eventArgument)
         {
