@@ -144,14 +144,7 @@ namespace UnityEngine
 
         static void LoadNow(int index)
         {
-            var old = objects.ToList();
-            foreach (var g in old)
-                foreach (var mb in g.components.OfType<MonoBehaviour>().Where(m => m.enabledCalled))
-                    Disable(mb);
-            foreach (var g in old)
-                foreach (var mb in g.components.OfType<MonoBehaviour>().Where(m => m.awoken))
-                    Call(mb, "OnDestroy");
-            foreach (var g in old) Forget(g);
+            foreach (var root in objects.Where(g => (object)g.transform.parent == null).ToList()) DestroyNow(root);
 
             building = new SceneData { name = scenes[index].name, buildIndex = index };
             try { scenes[index].build(); }
