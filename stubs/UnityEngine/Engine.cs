@@ -41,7 +41,7 @@ namespace UnityEngine
         static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly List<(Object obj, float due)> timedDestroys = new List<(Object, float)>();
         static readonly List<Object> pendingDestroys = new List<Object>();
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static SceneData active, building;
         static int pendingLoad = -1;
         static bool assetScope;
@@ -204,11 +204,11 @@ namespace UnityEngine
         // The most derived declaration of a method with that name and number of parameters.
         internal static MethodInfo FindMethod(Type type, string name, int parameters)
         {
-            if (methods.TryGetValue((type, name + parameters), out var m)) return m;
+            if (methods.TryGetValue((type, name, parameters), out var m)) return m;
             for (var t = type; m == null && t != null && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == parameters);
-            return methods[(type, name + parameters)] = m;
+            return methods[(type, name, parameters)] = m;
         }
 
         // Calls a script's method by name, whatever its access; an exception is logged and play goes on.
