@@ -50,74 +50,87 @@ namespace Example
         {
             var t = Tokens(line);
             if (t.Count == 0 || t[0].StartsWith("#")) return;
-            string rest = string.Join(" ", t.Skip(1));
-            string scene = SceneManager.GetActiveScene().name;
+            int loads = Engine.ScenesLoaded;
             try
             {
-                switch (t[0])
-                {
-                    case "load":
-                        if (int.TryParse(rest, out int index)) SceneManager.LoadScene(index);
-                        else SceneManager.LoadScene(rest);
-                        // The load takes effect at the end of this frame; the next one runs the scene's Start.
-                        Engine.Frame();
-                        Engine.Frame();
-                        Output("scene: " + SceneManager.GetActiveScene().name);
-                        break;
-                    case "run":
-                        Engine.Run(float.Parse(rest, Inv));
-                        break;
-                    case "click":
-                        Act(rest, g => g.GetComponents<IPointerClickHandler>(), h => h.OnPointerClick(new PointerEventData()));
-                        break;
-                    case "down":
-                    case "drag":
-                    case "up":
-                        Pointer(t);
-                        break;
-                    case "key":
-                        // "key DownArrow send Player Check": the key is still down while the next command runs.
-                        Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), t[1], true));
-                        if (t.Count > 2) Run(string.Join(" ", t.Skip(2).Select(x => x.Contains(' ') ? "\"" + x + "\"" : x)));
-                        else Engine.Frame();
-                        break;
-                    case "send":
-                        Send(Need(t[1]), t[2], t.Count > 3 ? t[3] : null);
-                        Engine.Frame();
-                        break;
-                    case "play":
-                        Need(t[1]).GetComponent<Animator>().Play(t[2]);
-                        Engine.Frame();
-                        break;
-                    case "set":
-                        Inspect(Need(t[1]), t[2], string.Join(" ", t.Skip(3)));
-                        Engine.Frame();
-                        break;
-                    case "show":
-                        Show(Need(rest));
-                        break;
-                    case "find":
-                        foreach (var same in Engine.SceneObjects.Where(g => g.name.Contains(rest)).GroupBy(g => g.name))
-                            foreach (var (g, n) in same.Select((g, n) => (g, n)))
-                                Output(PathOf(g) + (same.Count() > 1 ? " (" + g.name + "#" + (n + 1) + ")" : string.Empty)
-                                    + (!g.activeSelf ? " (off)" : g.activeInHierarchy ? string.Empty : " (inactive)"));
-                        break;
-                    case "prefs":
-                        Output(File.Exists(PlayerPrefs.FilePath) ? File.ReadAllText(PlayerPrefs.FilePath).TrimEnd() : "(no saves)");
-                        break;
-                    case "seed":
-                        Random.InitState(int.Parse(rest));
-                        break;
-                    default:
-                        Output("unknown command: " + t[0]);
-                        break;
-                }
+                Do(t);
             }
             catch (Exception e)
             {
                 Output("error: " + e.Message);
             }
-            if (SceneManager.GetActiveScene().name != scene && t[0] != "load") Output("scene: " + SceneManager.GetActiveScene().name);
+            // A load takes effect at the end of a frame; one more frame runs the new scene's Start.
+            if (Engine.ScenesLoaded == loads) return;
+            Engine.Frame();
+            Output("scene: " + SceneManager.GetActiveScene().name);
+        }
+
+        static void Do(List<string> t)
+        {
+            string rest = string.Join(" ", t.Skip(1));
+            switch (t[0])
+            {
+                case "load":
+                    if (int.TryParse(rest, out int index)) SceneManager.LoadScene(index);
+                    else SceneManager.LoadScene(rest);
+                    Engine.Frame();
+                    break;
+                case "run":
+                    Engine.Run(float.Parse(rest, Inv));
+                    break;
+                case "click":
+                    Act(rest, g => g.GetComponents<IPointerClickHandler>(), h => h.OnPointerClick(new PointerEventData()));
+                    break;
+                case "down":
+                case "drag":
+                case "up":
+                    Pointer(t);
+                    break;
+                case "key":
+                    // "key RightArrow run 0.5": the key is held from the command's first frame until it has run.
+                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), t[1], true);
+                    Engine.PressKey(key);
+                    try
+                    {
+                        if (t.Count > 2) Do(t.Skip(2).ToList());
+                        else Engine.Frame();
+                    }
+                    finally
+                    {
+                        Engine.ReleaseKey(key);
+                    }
+                    break;
+                case "send":
+                    Send(Need(t[1]), t[2], t.Count > 3 ? t[3] : null);
+                    Engine.Frame();
+                    break;
+                case "play":
+                    Need(t[1]).GetComponent<Animator>().Play(t[2]);
+                    Engine.Frame();
+                    break;
+                case "set":
+                    Inspect(Need(t[1]), t[2], string.Join(" ", t.Skip(3)));
+                    Engine.Frame();
+                    break;
+                case "show":
+                    Show(Need(rest));
+                    break;
+                case "find":
+                    foreach (var same in Engine.SceneObjects.Where(g => g.name.Contains(rest)).GroupBy(g => g.name))
+                        foreach (var (g, n) in same.Select((g, n) => (g, n)))
+                            Output(PathOf(g) + (same.Count() > 1 ? " (" + g.name + "#" + (n + 1) + ")" : string.Empty)
+                                + (!g.activeSelf ? " (off)" : g.activeInHierarchy ? string.Empty : " (inactive)"));
+                    break;
+                case "prefs":
+                    Output(File.Exists(PlayerPrefs.FilePath) ? File.ReadAllText(PlayerPrefs.FilePath).TrimEnd() : "(no saves)");
+                    break;
+                case "seed":
+                    Random.InitState(int.Parse(rest));
+                    break;
+                default:
+                    Output("unknown command: " + t[0]);
+                    break;
+            }
         }
 
         // An animation event or an Inspector-wired call: SendMessage; a method that answers (KeyCombo.Check)
@@ -136,7 +149,16 @@ namespace Example
         {
             var g = Need(name);
             if (!g.activeInHierarchy) Output(name + " is not active");
-            else foreach (var h in handlers(g)) act(h);
+            else foreach (var h in handlers(g))
+                try
+                {
+                    act(h);
+                }
+                catch (Exception e)
+                {
+                    // A tap's handler is the game's: the engine logs what it throws and plays on.
+                    Engine.LogException(e);
+                }
             Engine.Frame();
         }
 

@@ -173,7 +173,7 @@ namespace Example
                 ("animatorOverrideController", GameAssets.PlayerOverride), ("whatIsGround", (LayerMask)(1 << 8)), ("isMove", true),
                 ("flip_on", true), ("Effects_on", true), ("currentWeapon", weapon), ("maxSpeed", 10f), ("jumpForce", 40f));
             var allTypes = (Wrag[])Enum.GetValues(typeof(Wrag));
-            g.Add<FinishingSystem>(("countSoulToRage", 3), ("finishingAnimators", new[] { "Scythe", "Shovel" }.Select(w => new FinishingSystem.FinishingAnimators
+            g.Add<FinishingSystem>(("countSoulToRage", 3), ("timeScale", 0.3f), ("finishingAnimators", new[] { "Scythe", "Shovel" }.Select(w => new FinishingSystem.FinishingAnimators
             {
                 name = w,
                 pairsAnimators = new List<FinishingSystem.AnimatorsPair> { new FinishingSystem.AnimatorsPair {

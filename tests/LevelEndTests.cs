@@ -105,8 +105,9 @@ namespace Tests
             Do("run 0.3");
             Assert.False(Obj("UI/PanelPause").activeSelf);
             var player = Obj("Player");
-            Do("click Btn_Pause", "run 0.3", "click UI/PanelPause/Buttons/Restart", "run 0.1");
+            Do("click Btn_Pause", "run 0.3", "click UI/PanelPause/Buttons/Restart");
             Assert.False(player);
+            Assert.Equal(2, Log.Count(l => l == "scene: map1"));
             Assert.Equal(1, Time.timeScale);
             Do("click Btn_Pause", "click UI/PanelPause/Buttons/Menu");
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
@@ -176,7 +177,8 @@ namespace Tests
             Assert.True(Obj("UI/PanelLevelCompleted").activeSelf);
         }
 
-        // Job 28: the thrower's gun keeps ten stones; a stone that meets the player hurts and hides; Shot re-arms it.
+        // Job 28: the thrower's gun keeps ten stones; a stone that meets the player (here his weapon's collider) hurts
+        // and hides; Shot re-arms it.
         [Fact]
         public void StoneHitsThePlayerOnceAndShotRearmsIt()
         {
@@ -184,7 +186,8 @@ namespace Tests
             const string gun = "Battleground/Enemy4(Clone)/Gun";
             Assert.All(Enumerable.Range(0, 10), i => Assert.NotNull(Obj(gun + "/Stone(Clone) " + i)));
             var stone = Obj(gun + "/Stone");
-            stone.transform.position = Obj("Player").transform.position;
+            Do("set Player/SwordRed BoxCollider2D.enabled True");
+            stone.transform.position = Obj("Player").transform.position + new Vector3(2.5f, 0);
             Do("run 0.02");
             Assert.Equal(90, Get<Player>("Player").currentHealthPoints, 1);
             Assert.Equal(0, stone.GetComponent<SpriteRenderer>().color.a);
@@ -209,9 +212,9 @@ namespace Tests
             Do("key Q");
             Assert.All(enemies, e => Assert.True(e.Eye.activeSelf));
             var camera = Obj("Main Camera").transform;
-            Do("key LeftArrow");
-            Assert.Equal(-10 * Time.deltaTime, camera.position.x, 4);
-            Do("key RightArrow");
+            Do("key LeftArrow run 0.5");
+            Assert.Equal(-10 * 30 * Time.deltaTime, camera.position.x, 4);
+            Do("key RightArrow run 0.5", "run 0.5");
             Assert.Equal(0, camera.position.x, 4);
             Do("key P");
             Assert.True(Logged("Debug.Break"));

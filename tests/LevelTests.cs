@@ -31,11 +31,14 @@ namespace Tests
             Hit(enemy);
         }
 
-        // Job 13: the timer, the preset's weapon, weapon spell and spell buttons, the first tap.
+        // Job 13: the map's tap, the first tap at once after it, the timer, the preset's weapon, weapon spell and spell buttons.
         [Fact]
         public void LevelStartsEquippedAndCountingDown()
         {
-            Do("load map1", "run 1");
+            Do("load Menu", "click Maps", "click Map(Clone)#1");
+            Assert.True(Obj("btn Change Color Blood").activeSelf);
+            Do("down \"Start Cover\" 0 0", "run 1");
+            Assert.False(Obj("btn Change Color Blood").activeSelf);
             Assert.Equal("01:29", Get<Text>("UI/HUD/TimerObject").text);
             Assert.Equal("Scythe", Get<Animator>("Player").runtimeAnimatorController.name);
             Assert.Equal("Scythe 1", Get<SpriteRenderer>("Player/SwordRed/Weapon").sprite.name);
@@ -43,9 +46,6 @@ namespace Tests
             Assert.Equal("Scythe Icon", Get<Image>("UI/HUD/Btn_Weapon_Spell/Icon").sprite.name);
             Assert.Equal("_lock", Get<Image>("UI/HUD/Btn_Spell1/Icon").sprite.name);
             Assert.False(Get<Button>("UI/HUD/Btn_Spell1").interactable);
-            Assert.True(Obj("btn Change Color Blood").activeSelf);
-            Do("down \"Start Cover\" 0 0");
-            Assert.False(Obj("btn Change Color Blood").activeSelf);
             NoExceptions();
         }
 
@@ -160,7 +160,7 @@ namespace Tests
             Assert.Equal("Enemy Finishing", enemy.GetComponent<Animator>().runtimeAnimatorController.name);
             Assert.False(Obj("UI/HUD").activeSelf);
             Assert.True(Obj("Finishing Render").activeSelf);
-            Assert.Equal(0.8f, Time.timeScale);
+            Assert.Equal(0.3f, Time.timeScale);
             Do("send Player EndFinishing");
             Assert.True(Obj("UI/HUD").activeSelf);
             Assert.Equal(9, Get<CinemachineVirtualCamera>("CM vcam2 Near Cinematic").m_Priority);

@@ -33,6 +33,8 @@ namespace UnityEngine
         // Where log lines go: kind ("log", "error", "exception") and text.
         public static Action<string, string> Log = (kind, text) => Console.WriteLine(kind + ": " + text);
         public static bool QuitRequested { get; internal set; }
+        // How many scene loads have taken effect since the last Reset.
+        public static int ScenesLoaded { get; private set; }
 
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
@@ -73,13 +75,16 @@ namespace UnityEngine
             active = building = null;
             pendingLoad = -1;
             QuitRequested = false;
+            ScenesLoaded = 0;
             frame = 0;
             Time.Reset();
-            Input.EndFrame();
+            Input.Reset();
             Resources.Clear();
         }
 
+        // A key goes down and stays held until ReleaseKey.
         public static void PressKey(KeyCode key) => Input.Press(key);
+        public static void ReleaseKey(KeyCode key) => Input.Release(key);
 
         public static void Run(float seconds)
         {
@@ -157,6 +162,7 @@ namespace UnityEngine
                 foreach (var c in g.components) FillSerializedDefaults(c);
             }
             foreach (var g in built) ActivateOne(g);
+            ScenesLoaded++;
         }
 
         // ---- objects ----
@@ -232,7 +238,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void LogException(Exception e)
+        public static void LogException(Exception e)
         {
             string where = e.StackTrace?.Split('\n').FirstOrDefault()?.Trim() ?? string.Empty;
             Log("exception", e.GetType().Name + ": " + e.Message + (where.Length > 0 ? " (" + where + ")" : string.Empty));

@@ -133,7 +133,8 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
+        // The object of the other collider's body when it has one, else the collider's own.
+        public GameObject gameObject => collider.attachedRigidbody ? collider.attachedRigidbody.gameObject : collider.gameObject;
         public ContactPoint2D[] contacts { get; internal set; }
     }
 

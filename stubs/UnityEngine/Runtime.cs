@@ -39,16 +39,29 @@ namespace UnityEngine
     // Keys pressed by the host program stay down for one frame.
     public static class Input
     {
-        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        // held: keys that are down; down: keys that went down since the last frame ended.
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly Dictionary<string, KeyCode> buttons = new Dictionary<string, KeyCode>
         {
             { "Jump", KeyCode.Space }
         };
 
-        internal static void Press(KeyCode key) => down.Add(key);
+        internal static void Press(KeyCode key)
+        {
+            held.Add(key);
+            down.Add(key);
+        }
+
+        internal static void Release(KeyCode key) => held.Remove(key);
         internal static void EndFrame() => down.Clear();
 
-        public static bool GetKey(KeyCode key) => down.Contains(key);
+        internal static void Reset()
+        {
+            held.Clear();
+            down.Clear();
+        }
+
+        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && down.Contains(KeyCode.Mouse0);
         public static bool GetButtonDown(string name) => buttons.TryGetValue(name, out var key) && down.Contains(key);
