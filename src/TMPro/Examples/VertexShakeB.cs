@@ -139,7 +139,7 @@ namespace TMPro.Examples
 						// center out to 10.4 units.
 						float random_Scale = Random.Range(0.95f, 1.05f);
                         
-						Matrix4x4 matrix = Matrix4x4.TRS(Vector3.one, Quaternion.identity, Vector3.one * random_Scale);
+						Matrix4x4 matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one * random_Scale);
                         
 
 						copyOfVertices[materialIndex][vertexIndex + 0] = matrix.MultiplyPoint3x4(copyOfVertices[materialIndex][vertexIndex + 0]);
@@ -159,7 +159,7 @@ namespace TMPro.Examples
 						copyOfVertices[materialIndex][vertexIndex + 2] -= center_char;
 						copyOfVertices[materialIndex][vertexIndex + 3] -= center_char;
                         
-						matrix = Matrix4x4.TRS(Vector3.one, rnd_quaternion, Vector3.one);
+						matrix = Matrix4x4.TRS(Vector3.zero, rnd_quaternion, Vector3.one);
                         
 						copyOfVertices[materialIndex][vertexIndex + 0] = matrix.MultiplyPoint3x4(copyOfVertices[materialIndex][vertexIndex + 0]);
 						copyOfVertices[materialIndex][vertexIndex + 1] = matrix.MultiplyPoint3x4(copyOfVertices[materialIndex][vertexIndex + 1]);
