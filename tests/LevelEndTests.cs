@@ -267,6 +267,11 @@ namespace Tests
             Assert.InRange(ground.GetPath(0).Length, 3, 10);
             Do("set Ground PolygonColliderOptimizer.tolerance 0");
             Assert.Equal(original, ground.GetPath(0));
+            // A copy made through the engine's serialization, as a reload makes it, still knows the original points.
+            Do("set Ground PolygonColliderOptimizer.tolerance 0.1");
+            var copy = Object.Instantiate(ground.gameObject).GetComponent<PolygonCollider2D>();
+            Do("set \"Ground(Clone)\" PolygonColliderOptimizer.tolerance 0");
+            Assert.Equal(original, copy.GetPath(0));
         }
     }
 }

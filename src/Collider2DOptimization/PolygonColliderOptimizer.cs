@@ -1,7 +1,8 @@
 /*
  * Editor component that simplifies each path of the PolygonCollider2D with Douglas-Peucker
  * whenever an inspector value changes. It always starts from the points captured on the first
- * validation, so repeated tweaks don't compound.
+ * validation, so repeated tweaks don't compound. The collider and those points are serialized, so
+ * they outlast a recompile, a scene reload and play mode.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,13 +19,20 @@ namespace Collider2DOptimization
     {
         public double tolerance;
 
-        private PolygonCollider2D coll;
-        private List<List<Vector2>> originalPaths = new List<List<Vector2>>();
+        [SerializeField, HideInInspector] private PolygonCollider2D coll;
+        [SerializeField, HideInInspector] private List<Path> originalPaths = new List<Path>();
+
+        // The engine serializes no list of lists, so each cached path has a class of its own.
+        [System.Serializable]
+        private class Path
+        {
+            public List<Vector2> points;
+        }
 
         private void OnValidate()
         {
-            // coll is null only on the first validation, so the original paths are cached just
-            // once.
+            // coll is null only on the very first validation, so the original paths are cached
+            // just once.
             if (coll == null)
             {
                 coll = GetComponent<PolygonCollider2D>();
@@ -32,7 +40,7 @@ namespace Collider2DOptimization
                 for (int i = 0; i < coll.pathCount; i++)
                 {
                     List<Vector2> points = new List<Vector2>(coll.GetPath(i));
-                    originalPaths.Add(points);
+                    originalPaths.Add(new Path { points = points });
                 }
             }
 
@@ -41,7 +49,7 @@ namespace Collider2DOptimization
             {
                 for (int i = 0; i < originalPaths.Count; i++)
                 {
-                    List<Vector2> pts = originalPaths[i];
+                    List<Vector2> pts = originalPaths[i].points;
                     coll.SetPath(i, pts.ToArray());
                 }
 
@@ -50,7 +58,7 @@ namespace Collider2DOptimization
 
             for (int i = 0; i < originalPaths.Count; i++)
             {
-                List<Vector2> pts = originalPaths[i];
+                List<Vector2> pts = originalPaths[i].points;
                 // The reduction returns a new list, so the cached originals stay intact for the
                 // next change.
                 pts = ShapeOptimizationHelper.DouglasPeuckerReduction(pts, tolerance);

@@ -31,9 +31,11 @@ namespace Collider2DOptimization
             {
                 // Closed outlines repeat the first point at the end. Stepping lastPoint back keeps
                 // the chord from having zero length, while the original last index stays in the
-                // keep list.
+                // keep list, and the index stepped back to joins it below.
                 lastPoint--;
             }
+            if (lastPoint < Points.Count - 1)
+                pointIndexsToKeep.Add(lastPoint);
 
             DouglasPeuckerReductionRecursive(Points, firstPoint, lastPoint, Tolerance, ref pointIndexsToKeep);
 
