@@ -12,7 +12,7 @@ public class BottleBuyHandler : MonoBehaviour
     [HideInInspector] public SlotItemReferenceHolder sirh;
     [HideInInspector] public int count = 1;
 
-    void Start()
+    void OnEnable()
     {
         buyHandlers.Add(this);
     }
@@ -58,6 +58,6 @@ public class BottleBuyHandler : MonoBehaviour
 
     void OnDisable()
     {
-        buyHandlers.Clear();
+        buyHandlers.Remove(this);
     }
 }

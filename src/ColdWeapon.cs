@@ -136,7 +136,7 @@ public class ColdWeapon : Weapon
         //Ignore Time.Scale 
         var sm = sparks.main;
         // The multiplier offsets the hundredfold slowdown set next, so the sparks run at about
-        // normal speed.
+        // normal speed; it is taken back when time returns to normal below.
         sm.simulationSpeed *= 100f;
 
         Time.timeScale = oldTimeScale / 100;
@@ -176,6 +176,7 @@ public class ColdWeapon : Weapon
         // the 0.8 second wait below runs at normal speed.
         Time.timeScale = oldTimeScale;
         Time.fixedDeltaTime = oldFixedDeltaTime;
+        sm.simulationSpeed /= 100f;
 
         weaponRenderer.sortingOrder = 2;
 

@@ -72,8 +72,10 @@ public abstract class Enemy : MonoBehaviour, IDestroyable
 		vecLeft = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z);
 
 		if (GameObject.Find("PullOfDeath"))
+		{
 			_PullOfDeath = GameObject.Find("PullOfDeath").transform;
-		dedpull = _PullOfDeath.GetComponent<PullOfDeath>();
+			dedpull = _PullOfDeath.GetComponent<PullOfDeath>();
+		}
 
 		try
 		{ player = GameObject.FindGameObjectWithTag("Player").transform; }
@@ -231,7 +233,7 @@ public abstract class Enemy : MonoBehaviour, IDestroyable
 				}
 				direcionX = 0;
 			}
-			if (playerDetectorCorutineStopped == true)
+			else if (playerDetectorCorutineStopped == true)
 			{
 				playerDetectorCorutineStopped = false;
 				playerDetectorCorout = StartCoroutine(PlayerDetector());
@@ -441,6 +443,14 @@ public abstract class Enemy : MonoBehaviour, IDestroyable
 	public virtual void LevelEnd()
 	{
 
+	}
+	///враг, уничтоженный в оглушении, снимается с учета и теряет метку
+	void OnDestroy()
+	{
+		FinishingSystem.RemoveStunned(this);
+		Transform label = transform.Find("Stunned Label(Clone)");
+		if (label)
+			Destroy(label.gameObject);
 	}
 	///метод подписки на ивенты
 	public void OnEnable()

@@ -36,7 +36,7 @@ public class EquipmentPreset : ScriptableObject
 
             GameObject sp2 = spell_2.spell;
             Instantiate(sp2, spellTransforn);
-            spellTransforn.GetChild(1).name = spell_2.spell.name;
+            spellTransforn.GetChild(spellTransforn.childCount - 1).name = spell_2.spell.name;
             player.animatorOverrideController["Void 2"] = spell_2.spellClip;
         }
         else

@@ -28,7 +28,7 @@ public class KeyCombo : MonoBehaviour {
 				||
 				((buttons[currentIndex] == "up") && (Input.GetAxisRaw("Vertical") == 1))
 				||
-				((buttons[currentIndex] == "left") && (Input.GetAxisRaw("Vertical") == -1))
+				((buttons[currentIndex] == "left") && (Input.GetAxisRaw("Horizontal") == -1))
 				||
 				((buttons[currentIndex] == "right") && (Input.GetMouseButtonDown(0)))
 				||

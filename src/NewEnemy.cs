@@ -138,6 +138,10 @@ public class NewEnemy : Enemy {
                         }
                     }
                 }
+                // Out of sight, or with the player above the marker, the enemy neither charges nor
+                // eats; in sight, the lines below set both again.
+                Charge (false);
+                m_Anim.SetBool ("Eating", false);
                 // The distance is tested against VisionX as a radius; VisionY is used only by the
                 // gizmos.
                 if (Vector3.Distance (playerPos, m_GroundCheck.position) <= VisionX) {

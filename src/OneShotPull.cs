@@ -22,7 +22,7 @@ public class OneShotPull : MonoBehaviour
     {
         AudioSource[] audioSource = transform.GetComponentsInChildren<AudioSource>();
 
-        for (int i = 0; i < sound; i++)
+        for (int i = 0; i < audioSource.Length; i++)
         {
             audioSource[i].pitch = 0.5f;
         }

@@ -5,6 +5,7 @@
  * OnDisable restores the saved time settings and destroys the panel.
  */
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -76,9 +77,10 @@ public class PanelChangeColorBlood: MonoBehaviour
         color_1 = colorBlood.colorSets[index].colors[randomIndex];
         color_2 = color_1;
         //second color
-        while(color_1 == color_2)   //check dublicate
+        while(color_1 == color_2 && colorBlood.colorSets[index].colors.Distinct().Count() > 1)   //check dublicate
         {
-            // A new colour is drawn until it differs from the first one.
+            // A new colour is drawn until it differs from the first one; a set with no other colour
+            // keeps the first one twice.
             randomIndex = Random.Range(0, colorBlood.colorSets[index].colors.Length);
             color_2 = colorBlood.colorSets[index].colors[randomIndex];
         }

@@ -49,7 +49,8 @@ public class PanelPause: MonoBehaviour
     public void Resume()
     {
         // Time is restored before the delayed deactivation, because WaitForSeconds uses scaled
-        // time and would never finish at time scale 0.
+        // time and would never finish at time scale 0. A freeze still pending is dropped.
+        StopAllCoroutines();
         Time.timeScale = Map.normalTimeScale;   //Работает на Map'e когда не колдуют
         Time.fixedDeltaTime = Map.normalFixedDeltaTime;
 

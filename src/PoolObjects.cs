@@ -73,6 +73,7 @@ public class PoolObjects : MonoBehaviour
     public static void Spawn(Poolable prefabName, Vector3 pos, float lifetime = 5f)
     {
         GameObject go = GetObject(prefabName);
+        if (!go) return;
         go.transform.position = pos;
         go.SetActive(true);
         instance.StartCoroutine(ReturnToPool(go, lifetime));
@@ -84,6 +85,7 @@ public class PoolObjects : MonoBehaviour
     public static void Spawn(Poolable prefabName, Transform parent, Vector3 pos, float lifetime = 5f)
     {
         GameObject go = GetObject(prefabName);
+        if (!go) return;
         TrackingToParent ttp = new TrackingToParent(parent, go.transform);
         updateData.Add(ttp);
         go.transform.position = pos;
@@ -102,7 +104,9 @@ public class PoolObjects : MonoBehaviour
                     return i;
                 }
             }
-            return -8;
+            // A prefab not in the list is added to it with a pool of its own.
+            GetObject(prefab).SetActive(false);
+            return instance.prefabs.Count - 1;
         };
 
         List<GameObject> list = poolInstances[index()];
@@ -131,7 +135,8 @@ public class PoolObjects : MonoBehaviour
                         return i;
                     }
                 }
-                return -8;
+                GetObject(prefab).SetActive(false);
+                return instance.prefabs.Count - 1;
             };
 
             List<GameObject> list = poolInstances[index()];

@@ -219,8 +219,10 @@ public class SaveController : MonoBehaviour
         var atributs = ms.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
 
         // Because of the else-if order, an item whose name matches the weapon entry is never
-        // checked against the spell entries. Items that match nothing leave the preset's slots as
-        // they were.
+        // checked against the spell entries. A slot saved as "null" is emptied first; items that
+        // match nothing leave the other slots as they were.
+        if (atributs[1] == "null") ep.spell_1 = null;
+        if (atributs[2] == "null") ep.spell_2 = null;
         foreach (var item in items)
         {
             if (item.name == atributs[0])

@@ -148,7 +148,7 @@ public class SoundManager : MonoBehaviour
         musicIndex++;
 
         if (SoundHelper)
-            music.clip = SoundHelper.Musics[musicIndex];
+            music.clip = SoundHelper.Musics[musicIndex % SoundHelper.Musics.Length];
     }
 
     public void SoundSlowmo(float p) //меняет pitch всех звуков

@@ -10,9 +10,9 @@ public class Spells : Weapon
     public override void Awake()
     {
         base.Awake();
+        coll2 = GetComponentInChildren<EdgeCollider2D>();
         if (coll2)
         {
-            coll2 = GetComponentInChildren<EdgeCollider2D>();
             coll2.enabled = false;
         }
        

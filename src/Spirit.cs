@@ -29,14 +29,15 @@ public class Spirit : MonoBehaviour
         ax.AddKey(0f, target.position.x);
         ax.AddKey(1f, transform.position.x);
 
+        float[] values = valueKeys;
         if (Random.Range(0,8) < 5)
         {
-            valueKeys = valueKeys2;
+            values = valueKeys2;
         }
 
         for (int i = 0; i < timeKeys.Length; i++)
         {
-            float value = Mathf.Lerp(target.position.y, transform.position.y, timeKeys[i]) + valueKeys[i];
+            float value = Mathf.Lerp(target.position.y, transform.position.y, timeKeys[i]) + values[i];
             value += Random.Range(-0.8f, 0.8f);
             ay.AddKey(new Keyframe(timeKeys[i], value));
         }

@@ -104,6 +104,10 @@ namespace Tests
             Assert.True(Obj("UI/HUD/Joystick").activeSelf && Obj("UI/HUD/Btn_Attack").activeSelf);
             Do("run 0.3");
             Assert.False(Obj("UI/PanelPause").activeSelf);
+            // Resumed before time stops: time goes on and the panel closes.
+            Do("click Btn_Pause", "click UI/PanelPause/Buttons/Resume", "run 0.3");
+            Assert.Equal(Map.normalTimeScale, Time.timeScale);
+            Assert.False(Obj("UI/PanelPause").activeSelf);
             var player = Obj("Player");
             Do("click Btn_Pause", "run 0.3", "click UI/PanelPause/Buttons/Restart");
             Assert.False(player);

@@ -35,6 +35,7 @@ namespace Tests
         [Fact]
         public void LevelStartsEquippedAndCountingDown()
         {
+            GameAssets.Preset.spell_2 = GameAssets.DarkStorm;
             Do("load Menu", "click Maps", "click Map(Clone)#1");
             Assert.True(Obj("btn Change Color Blood").activeSelf);
             Do("down \"Start Cover\" 0 0", "run 1");
@@ -46,6 +47,8 @@ namespace Tests
             Assert.Equal("Scythe Icon", Get<Image>("UI/HUD/Btn_Weapon_Spell/Icon").sprite.name);
             Assert.Equal("_lock", Get<Image>("UI/HUD/Btn_Spell1/Icon").sprite.name);
             Assert.False(Get<Button>("UI/HUD/Btn_Spell1").interactable);
+            // The second slot's spell, with the first slot empty, is the only one under Spells.
+            Assert.NotNull(Obj("Player/Spells/Dark Storm"));
             NoExceptions();
         }
 
@@ -130,6 +133,15 @@ namespace Tests
             Assert.Equal("Flash", Get<Animator>("Damage Flash").CurrentState);
             Do("run 1");
             Assert.Equal(hp + 1, player.currentHealthPoints, 0.15f);
+            // Awake again, the enemy charges; when the player runs out of its sight it stops charging.
+            var enemy = Enemy().GetComponent<Animator>();
+            Do("key Q", "run 0.5");
+            Assert.True(enemy.GetBool("Charge"));
+            Do("down Joystick 30 0", "run 3");
+            Assert.False(enemy.GetBool("Charge"));
+            // An enemy that awakes where there is no PullOfDeath still gets its stats.
+            Do("load Menu");
+            Assert.NotNull(Object.Instantiate(Resources.Load<GameObject>("Enemies/Enemy1")).GetComponent<Enemy>().stat);
         }
 
         // Job 18: kills fill the rage bar; the third attack stuns; a hit on the stunned enemy finishes it; EndFinishing puts all back.
@@ -186,6 +198,8 @@ namespace Tests
             Assert.Equal("Scythe 2", Get<SpriteRenderer>("Player/SwordRed/Weapon").sprite.name);
             Assert.Equal("Scythe Evo2", Get<Animator>("Player").runtimeAnimatorController.name);
             Assert.Equal("True;4;1;2", PlayerPrefs.GetString("Scythe"));
+            // The sparks, sped up against the slow motion, run at their own speed again.
+            Assert.Equal(1f, Obj("Effect Evolution Weapon").transform.GetChild(1).GetChild(1).GetComponent<ParticleSystem>().main.simulationSpeed);
         }
 
         // Job 20: a spell button plays its state and counts its cooldown down; the storm of swords hits; at full rage a spell stuns.
@@ -220,6 +234,9 @@ namespace Tests
             Do("run 0.02");
             Assert.True(thrower.GetComponent<Enemy>().isStunned);
             Assert.Equal(25f, thrower.GetComponent<Stats>().healtPoint);
+            // A stunned enemy destroyed with its scene no longer counts as stunned.
+            Do("load map1");
+            Assert.Equal(0, FinishingSystem.GetCountStunned());
         }
 
         // Job 21: a bottle heals by its percentage up to full health, its count drops and is saved, the button goes off at zero.
@@ -241,8 +258,11 @@ namespace Tests
         [Fact]
         public void TimeOverEndsTheGame()
         {
-            // The countdown reaches zero after about 89.3 s; Defeat shows a second later, the panel a second after that.
-            Do("load map1", "run 1", "key K", "run 89.7");
+            // 01:30 shows for the first second and 00:00 for the last, so the countdown reaches zero after 91 s;
+            // Defeat shows a second later, the panel a second after that.
+            Do("load map1", "run 1", "key K", "run 89.5");
+            Assert.Equal("00:00", Get<Text>("UI/HUD/TimerObject").text);
+            Do("run 1.7");
             Assert.Equal("Defeat", Get<Text>("UI/HUD/TimerObject").text);
             var panel = Obj("UI/PanelGameOver");
             Assert.False(panel.activeSelf);

@@ -120,6 +120,9 @@ namespace Tests
             Assert.Equal(5100, PlayerPrefs.GetInt("coins"));
             Assert.Equal("x2", Get<Text>(S + "Equipped/Bottle Slot/Count").text);
             Assert.Equal("False;2", PlayerPrefs.GetString("Bottle"));
+            // The shop page switched off and on again still buys.
+            Do("set \"Canvas/Shop Page\" GameObject.active False", "set \"Canvas/Shop Page\" GameObject.active True", "click Buy Bottle");
+            Assert.Equal("x3", Get<Text>(S + "Equipped/Bottle Slot/Count").text);
         }
 
         // Job 7: the weapon's progress bar shows Level:N and its fill, MAX LEVEL at the third evolution.
@@ -199,6 +202,13 @@ namespace Tests
             });
             Assert.Empty(All("Panel Change Color Blood(Clone)"));
             Assert.Equal(scale, Time.timeScale);
+
+            // A set of one colour gives the blood that colour twice (were the draw to hang, the wait would fail).
+            var white = new ColorBloodHolder.ColorSet { name = "White", colors = new[] { Color.white } };
+            GameAssets.BloodColors.colorSets.Add(white);
+            Do("click Blood Color");
+            Assert.True(System.Threading.Tasks.Task.Run(() => Do("click Btn Color(Clone)#4")).Wait(5000));
+            Assert.All(EnemyAssets.BloodParticles, p => Assert.Equal((Color.white, Color.white), (p.main.startColor.colorMin, p.main.startColor.colorMax)));
         }
 
         // Job 11: past three restarts an ad is asked for through the ads stand-in, which the Menu initialized.

@@ -24,10 +24,15 @@ namespace Tests
             for (int i = 0; i < 60; i++) down.DeleteTime(1 / 60f);
             Assert.Equal("01:01", down.FormattedTime());
             for (int i = 0; i < 60; i++) down.DeleteTime(1 / 60f);
-            Assert.Equal((0, 59), (down.Minute, down.Second));
+            Assert.Equal("01:00", down.FormattedTime());
             int frames = 0;
-            while (!(down.Minute == 0 && down.Second == 0 && down.Millisecond == 0) && frames < 7200) { down.DeleteTime(1 / 60f); frames++; }
-            Assert.InRange(frames, 59 * 60, 61 * 60);
+            while (!(down.Minute == 0 && down.Second == 0 && down.Millisecond == 0) && frames < 7200)
+            {
+                down.DeleteTime(1 / 60f);
+                Assert.True(down.Minute >= 0, down.FormattedTime());
+                frames++;
+            }
+            Assert.InRange(frames, 61 * 60 - 2, 61 * 60 + 2);
 
             var up = new GameTime2();
             for (int i = 0; i < 62; i++) up.AddTime(1);
@@ -141,6 +146,7 @@ namespace Tests
             SaveController.SaveEquipment(preset);
             Assert.Equal("Shovel;null;Dark Storm;", PlayerPrefs.GetString(preset.name));
             preset.weapon = GameAssets.Scythe;
+            preset.spell_1 = GameAssets.FireWave;
             preset.spell_2 = null;
             SaveController.LoadEquipment(preset, new List<Item> { GameAssets.Scythe, GameAssets.Shovel, GameAssets.FireWave, GameAssets.DarkStorm });
             Assert.Equal((GameAssets.Shovel, (Items.Spell)null, GameAssets.DarkStorm), (preset.weapon, preset.spell_1, preset.spell_2));
