@@ -183,7 +183,7 @@ namespace Tests
 
         // Job 10: the blood colour panel: a button per colour set, time slowed; a choice colours the blood, restores time, closes.
         [Fact]
-        public void BloodColourPanelColoursTheBlood()
+        public async System.Threading.Tasks.Task BloodColourPanelColoursTheBlood()
         {
             Do("load Menu");
             float scale = Time.timeScale;
@@ -207,7 +207,7 @@ namespace Tests
             var white = new ColorBloodHolder.ColorSet { name = "White", colors = new[] { Color.white } };
             GameAssets.BloodColors.colorSets.Add(white);
             Do("click Blood Color");
-            Assert.True(System.Threading.Tasks.Task.Run(() => Do("click Btn Color(Clone)#4")).Wait(5000));
+            await System.Threading.Tasks.Task.Run(() => Do("click Btn Color(Clone)#4")).WaitAsync(System.TimeSpan.FromSeconds(5));
             Assert.All(EnemyAssets.BloodParticles, p => Assert.Equal((Color.white, Color.white), (p.main.startColor.colorMin, p.main.startColor.colorMax)));
         }
 
