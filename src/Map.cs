@@ -7,25 +7,25 @@ public class Map : MonoBehaviour
     public readonly static int countMapsOnLocation = 8;
 
     [SerializeField]
-    [HeaderAttribute("--  Уровень Бесконечный???   --")]
+    [Header("--  Уровень Бесконечный???   --")]
     private bool isInfinity;
 
     [HideInInspector]
     public GameTime2 timer;
     private Text Timer;
 
-    [HeaderAttribute("--    Продолжительноость Уровня   --")]
+    [Header("--    Продолжительноость Уровня   --")]
     public int minute;
     public int second;
 
     [SerializeField]
-    [HeaderAttribute("--    Номер локации и Номер Карты  --")]
-    [HeaderAttribute("--_________________________--")]
+    [Header("--    Номер локации и Номер Карты  --")]
+    [Header("--_________________________--")]
     public int location;
     [SerializeField]
     public int number;
 
-    [HeaderAttribute("-- Бонус за уровень --")]
+    [Header("-- Бонус за уровень --")]
     [SerializeField]
     private int BonusExp;
 

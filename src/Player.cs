@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class Player : MonoBehaviour
 {
-    [HeaderAttribute("--    Экипировка    --")]
+    [Header("--    Экипировка    --")]
     [SerializeField]
     private EquipmentPreset equipment;
 
@@ -16,10 +16,10 @@ public class Player : MonoBehaviour
     // Слой по которому определяеться земля.
     [SerializeField] LayerMask whatIsGround;
 
-    [HeaderAttribute("--    сМЕРТЬ    --")]
+    [Header("--    сМЕРТЬ    --")]
     [SerializeField] RuntimeAnimatorController animatorDeath;
 
-    [HeaderAttribute("--    Настройки    --")]
+    [Header("--    Настройки    --")]
     [Space(10)]
     [SerializeField]
     private float maxSpeed = 10f;
@@ -27,7 +27,7 @@ public class Player : MonoBehaviour
     private float jumpForce = 40f;
     [SerializeField]
     private bool FacingRight = true;
-    [HeaderAttribute("--     Юзаю в анимации не переименовывать    --")]
+    [Header("--     Юзаю в анимации не переименовывать    --")]
 
     [Space(10)]
     [Tooltip("разрешает/запрещает перемещение")]
@@ -47,7 +47,7 @@ public class Player : MonoBehaviour
     [SerializeField]
     private GameObject explosionPrefub;
 
-    [HeaderAttribute("--        --")]
+    [Header("--        --")]
     Transform PullSoundInstance;
 
     private Vector3 v_faceRight = new Vector3(0, 0, 0);
