@@ -72,7 +72,7 @@ public class BossEnemy : Enemy
     }
 
     private Transform target;
-    private bool Sdoh = false;
+    private bool isDead = false;
 
     public override void FixedUpdate()
     {
@@ -235,10 +235,10 @@ public class BossEnemy : Enemy
     public override IEnumerator PlayerDetector()
     {
         // Polls every 0.1 s of real time, so the rate ignores Time.timeScale, and keeps going
-        // until Destroy sets Sdoh.
+        // until Destroy sets isDead.
         delayDetect = 0.1f;
 
-        while (!Sdoh)
+        while (!isDead)
         {
             yield return new WaitForSecondsRealtime(delayDetect);
 
@@ -377,9 +377,9 @@ public class BossEnemy : Enemy
 
     public override void Destroy(Vector3 direction = default(Vector3))
     {
-        // Sdoh ends the PlayerDetector loop; StopAllCoroutines below also halts it and any running
+        // isDead ends the PlayerDetector loop; StopAllCoroutines below also halts it and any running
         // Stun.
-        Sdoh = true;
+        isDead = true;
 
         if (SoundManager.instance)
         {

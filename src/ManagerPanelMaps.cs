@@ -24,7 +24,7 @@ public class ManagerPanelMaps : MonoBehaviour
     /// Update runs this every frame; it holds the scroll to 0 until OnButtonNext replaces it with
     /// an empty delegate.
     /// </summary>
-    private System.Action ebanayiZatichka;
+    private System.Action scrollLock;
 
     private void Start()
     {
@@ -32,7 +32,7 @@ public class ManagerPanelMaps : MonoBehaviour
 
         instance = this;
 
-        ebanayiZatichka = () => {
+        scrollLock = () => {
             scrollbar.value = 0.0f;
         };
 
@@ -94,14 +94,14 @@ public class ManagerPanelMaps : MonoBehaviour
 
     private void Update()
     {
-        ebanayiZatichka();
+        scrollLock();
     }
 
     public void OnButtonNext(float value)
     {
         // Starting a new ease stops any earlier one, so two coroutines never fight over the
         // scrollbar.
-        ebanayiZatichka = delegate {}; //Отключаем запрет скролинга
+        scrollLock = delegate {}; //Отключаем запрет скролинга
 
         if (smoothScrollCorout != null)
         {

@@ -2,7 +2,7 @@
  * Drives an Enemy that walks toward the player and switches to a faster "Charge" when the player
  * is within VisionX and not above the Hight marker. Inside maxDistanceToAttack it stops charging
  * and plays "Eating" instead. PlayerDetector makes these decisions every 0.1 seconds of real time
- * until Destroy sets Sdoh. Stun puts the enemy to sleep for timeStun, shows a label, and registers
+ * until Destroy sets isDead. Stun puts the enemy to sleep for timeStun, shows a label, and registers
  * the enemy with FinishingSystem for that time. Destroy turns the body into a ragdoll, fires the
  * kill events, spawns a soul, and strips the enemy components.
  */
@@ -31,7 +31,7 @@ public class NewEnemy : Enemy {
     private Transform _thisTransform;
     private float MaxHP;
     Transform target;
-    bool Sdoh;
+    bool isDead;
     [SerializeField] private float chargeSpeed = 1f;
 
     public override void Awake () {
@@ -105,7 +105,7 @@ public class NewEnemy : Enemy {
     
     public override IEnumerator PlayerDetector () {
         delayDetect = .1f;
-        while (!Sdoh) {
+        while (!isDead) {
             yield return new WaitForSecondsRealtime (delayDetect);
             if (!isStunned) {
                 // When far from the player, the enemy heads toward them at animationSpeed/10; for
@@ -162,8 +162,8 @@ public class NewEnemy : Enemy {
     }
 
   public override void Destroy (Vector3 direction = new Vector3 ()) {
-      // Sdoh ends the detector loop after its current wait.
-      Sdoh = true;
+      // isDead ends the detector loop after its current wait.
+      isDead = true;
       if (SoundManager.instance) {
           SoundManager.instance.RandomEffect (SoundHelper.Instance.EnemyScream);
       }
