@@ -72,8 +72,7 @@ public class Map : MonoBehaviour
 
     public int GetMapIndex()
     {
-        int a = 8 * (location-1) + instance.number - 1;
-        return a;
+        return countMapsOnLocation * (location-1) + instance.number - 1;
     }
 
     void Start()

@@ -139,7 +139,7 @@ public class ShopManager : MonoBehaviour
 
             slotItemRH.price.text = items[i].price.ToString();
 
-            slotItemRH.SetIconCurrency((int)items[i].currency == 0 ? iconsCurrency[0] : iconsCurrency[1]);
+            slotItemRH.SetIconCurrency(items[i].currency == Currency.Coins ? iconsCurrency[0] : iconsCurrency[1]);
 
             slotItemRH.property_1.text = items[i].GetProperty_1();
 
