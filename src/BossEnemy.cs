@@ -138,12 +138,10 @@ public class BossEnemy : Enemy
     {
         if (SoundManager.instance)
         {
-            AudioClip clip;
             // The int overload of Random.Range excludes the upper bound, so r covers every clip;
             // the array needs at least one entry.
             int r = Random.Range(0, punchSouds.Length);
-            clip = punchSouds[r];
-            SoundManager.instance.PlaySingle(clip);
+            SoundManager.instance.PlaySingle(punchSouds[r]);
         }
     }
 

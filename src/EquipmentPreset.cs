@@ -14,17 +14,15 @@ public class EquipmentPreset : ScriptableObject
         EquipWeaponAnimator(weapon, player);
         player.currentWeapon.SetWeaponSprite( weapon.sprites[weapon.evolutionLvl-1]);
         GameObject weaponSpell = weapon.Weaponspell;
-        string WSname = weaponSpell.name;
-        Transform weaponSpellTransform = player.transform.Find("WeaponSpell").transform;
+        Transform weaponSpellTransform = player.transform.Find("WeaponSpell");
         Instantiate(weaponSpell, weaponSpellTransform);
-        weaponSpellTransform.GetChild(0).name = WSname;
+        weaponSpellTransform.GetChild(0).name = weaponSpell.name;
 
 
-        Transform spellTransforn = player.transform.Find("Spells").transform;
+        Transform spellTransforn = player.transform.Find("Spells");
         if (spell_1)
         {
-            GameObject sp1 = spell_1.spell;
-            Instantiate(sp1, spellTransforn);
+            Instantiate(spell_1.spell, spellTransforn);
             spellTransforn.GetChild(0).name = spell_1.spell.name;
             player.animatorOverrideController["Void 1"] = spell_1.spellClip;
         }
@@ -33,9 +31,7 @@ public class EquipmentPreset : ScriptableObject
 
         if (spell_2)
         {
-
-            GameObject sp2 = spell_2.spell;
-            Instantiate(sp2, spellTransforn);
+            Instantiate(spell_2.spell, spellTransforn);
             spellTransforn.GetChild(spellTransforn.childCount - 1).name = spell_2.spell.name;
             player.animatorOverrideController["Void 2"] = spell_2.spellClip;
         }

@@ -74,13 +74,10 @@ public class InfinitySpawnerController : MonoBehaviour
     {
         PlayerPrefs.SetInt("CurrentWave", currentWave);
 
-        float increeser = 0;
-
         if (waveIndex == QueueEnamies.Count)
         {
             WavePower *= 1.50f;
             waveIndex = 0;
-            increeser++;
         }
 
         Queue q = QueueEnamies[waveIndex];

@@ -81,7 +81,7 @@ public class NewEnemy : Enemy {
 
         // The label is parented to the enemy first and then placed at local z -1 so it sits in
         // front of the enemy's sprite.
-        GameObject label = Instantiate (stunedLabel, transform, true) as GameObject;
+        GameObject label = Instantiate (stunedLabel, transform, true);
         label.transform.localPosition = new Vector3 (0, 0, -1f);
         FinishingSystem.AddStunned (this);
         // The enemy stays listed in FinishingSystem only for the stun time; it is removed before

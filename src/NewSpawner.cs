@@ -24,7 +24,7 @@ public class NewSpawner : MonoBehaviour  //Спавнер врагов в бат
 
     public void Spawn() 
     {
-        var instance = Instantiate(enemy, transform.position, transform.rotation, forge_instanse);
+        Instantiate(enemy, transform.position, transform.rotation, forge_instanse);
         count_enemy--;
         Battleground.Child++;
         NewSpawnerController.AllCurrentEnemies--;

@@ -521,7 +521,7 @@ public class Player : MonoBehaviour
 
     public void PlayerAuraEffect(ParticleSystem z)
     {
-        Transform push = transform.Find("Bones").transform.Find("Hip").transform;
+        Transform push = transform.Find("Bones").Find("Hip");
 
         SpecialEffect3.Instance.Explosion(push, z);
     }
@@ -535,11 +535,8 @@ public class Player : MonoBehaviour
     {
         if (SoundManager.instance)
         {
-            AudioClip c;
             int rnd = Random.Range(0, equipment.weapon.SoundEffect.Length);
-
-            c = equipment.weapon.SoundEffect[rnd];
-            SoundManager.instance.PlaySingleInEffectSound(c, pitch);
+            SoundManager.instance.PlaySingleInEffectSound(equipment.weapon.SoundEffect[rnd], pitch);
         }
     }
 

@@ -25,8 +25,7 @@ public class PlayerInput : MonoBehaviour
             isJumping = (Input.GetButtonDown("Jump"));
         }
 
-        float input = 0;
-        input = MovingController();
+        float input = MovingController();
 
         // While globalEpic is set, Move is not called at all.
         if (!FinishingSystem.globalEpic)
@@ -37,8 +36,7 @@ public class PlayerInput : MonoBehaviour
 
     public float MovingController()
     {
-        float input = InputJoystick.getHorizontal;
-        return input;
+        return InputJoystick.getHorizontal;
     }
 
     /// <summary>

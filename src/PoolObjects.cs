@@ -60,8 +60,7 @@ public class PoolObjects : MonoBehaviour
     /// </summary>
     public static void Spawn(GameObject prefab, Transform parent, Vector3 pos, float angleZ = 0f, float time = 3f)
     {
-        GameObject go = null;
-        go = GetObject(prefab, parent);
+        GameObject go = GetObject(prefab, parent);
         go.transform.rotation = Quaternion.Euler(0f, 0f, angleZ);
         go.transform.position = pos;
         instance.StartCoroutine(ReturnToPool(go, time));

@@ -7,6 +7,6 @@ public class ShovelSpawn : Spawn
 
     private void OnEnable()
     {
-        GameObject clone = Instantiate(prefub, weapon.position, weapon.rotation);
+        Instantiate(prefub, weapon.position, weapon.rotation);
     }
 }

@@ -53,8 +53,8 @@ public class Stats : MonoBehaviour  //все характеристики эне
 
     public static float CalculationArmor(float armor, float damage) //метод высчитывающий конечный урон с учетом брони чела и противника
     {
-        float effectiveness = (armor * 0.17f) / ((1 + armor * 0.17f));
-        return damage = damage - (damage * effectiveness);
+        float effectiveness = (armor * 0.17f) / (1 + armor * 0.17f);
+        return damage - (damage * effectiveness);
     }
 
     void OnEnable()

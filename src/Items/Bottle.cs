@@ -42,7 +42,7 @@ namespace Items
         {
             if (!PlayerPrefs.HasKey(this.name)) return;
             string str = PlayerPrefs.GetString(this.name);
-            string[] strArray = str.Split(new char[1] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] strArray = str.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
             unlocked = bool.Parse(strArray[0]);
             count = int.Parse(strArray[1]);
         }

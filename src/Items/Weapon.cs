@@ -77,7 +77,7 @@ namespace Items
         {
             if (!PlayerPrefs.HasKey(this.name)) return;
             string str = PlayerPrefs.GetString(this.name);
-            string[] strArray = str.Split(new char[1] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] strArray = str.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
             unlocked = bool.Parse(strArray[0]);
             currentLvl = int.Parse(strArray[1]);
             exp = float.Parse(strArray[2]);

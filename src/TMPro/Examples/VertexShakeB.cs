@@ -101,10 +101,9 @@ namespace TMPro.Examples
 					
 					int first_character_index =  textInfo.lineInfo[i].firstCharacterIndex;
 					int last_character_index = textInfo.lineInfo[i].lastCharacterIndex;
-					Vector3 center_char = Vector3.zero;
 					// The line center is the midpoint between the first character's bottom-left
 					// corner and the last character's top-right corner.
-					center_char = (textInfo.characterInfo[first_character_index].bottomLeft + textInfo.characterInfo[last_character_index].topRight) / 2;
+					Vector3 center_char = (textInfo.characterInfo[first_character_index].bottomLeft + textInfo.characterInfo[last_character_index].topRight) / 2;
 					// One angle is drawn per line per tick, between -0.25 and 0.25 degrees, so all
 					// characters of a line tilt together.
 					Quaternion rnd_quaternion = Quaternion.Euler(0, 0, Random.Range(-0.25f, 0.25f));
